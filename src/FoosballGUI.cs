@@ -358,17 +358,17 @@ public class FoosballGUI : MonoBehaviour
 
 	public Matrix4x4 guiMatrix = Matrix4x4.identity;
 
-	public Vector3[] matAngle = new Vector3[5];
+	public Vector3[] matAngle = new Vector3[6];
 
 	private Vector3 matpos;
 
 	private Quaternion quat = Quaternion.identity;
 
-	public Vector3[] matPos = new Vector3[] { new Vector3((float)-1.5, 0, 0), new Vector3((float)1.5, 0, 0), new Vector3((float)1.5, 0, 0), new Vector3((float)1.5, 0, 0), new Vector3((float)1.5, 0, 0) };
+	public Vector3[] matPos = new Vector3[] { new Vector3((float)-1.5, 0, 0), new Vector3((float)1.5, 0, 0), new Vector3((float)1.5, 0, 0), new Vector3((float)1.5, 0, 0), new Vector3((float)1.5, 0, 0), new Vector3((float)1.5, 0, 0) };
 
-	public Vector3[] matScale = new Vector3[] { Vector3.one, Vector3.one, Vector3.one, Vector3.one, Vector3.one };
+	public Vector3[] matScale = new Vector3[] { Vector3.one, Vector3.one, Vector3.one, Vector3.one, Vector3.one, Vector3.one };
 
-	public float[] guiOpacity = new float[] { 1.0f, 0f, 0f, 0f, 0f };
+	public float[] guiOpacity = new float[] { 1.0f, 0f, 0f, 0f, 0f, 0f };
 
 	private bool orientationIsLandscape = true;
 

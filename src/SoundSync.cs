@@ -9,8 +9,8 @@ public class SoundSync : MonoBehaviour {
     public virtual void  Start (){
 	GameObject GUI =  GameObject.FindWithTag("GUI");
 		if(GUI){
-			GUI.SendMessage("SetupAudioSource1", AudioSource1);
-			GUI.SendMessage("SetupAudioSource2", AudioSource2);
+			GUI.SendMessage("SetupAudioSources", AudioSource1);
+			GUI.SendMessage("SetupCollisionAudio", AudioSource2);
 		}
 		else
 			Debug.LogWarning("Assigning new Cameras FAILED! - Tag GUI missing on FoosballGUI? - Ignore this message if you didn't enter the level through the gui...");

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the example's scene on a fresh engine with its own PlayerPrefs file and types commands to it,
+// returning what the game printed.
+static class Game
+{
+	public static string Start(int width = 480, int height = 320, string news = "", string prefs = null)
+	{
+		Engine.Reset();
+		Engine.ScreenWidth = width;
+		Engine.ScreenHeight = height;
+		if (prefs == null)
+		{
+			prefs = Path.Combine(Path.GetTempPath(), "foosball-" + Guid.NewGuid() + ".txt");
+		}
+		Engine.PlayerPrefsFile = prefs;
+		FoosballScene.NewsURL = news;
+		return Capture(() => Engine.Load(FoosballScene.Load));
+	}
+
+	public static string Run(params string[] commands)
+	{
+		return Capture(() =>
+		{
+			foreach (string command in commands)
+				Engine.Command(command);
+		});
+	}
+
+	// The main menu is in, then Start is tapped and the match has been running for a second.
+	public static string StartMatch(int width = 480, int height = 320)
+	{
+		Start(width, height);
+		return Run("wait 2", "click StartButton", "wait 3");
+	}
+
+	static string Capture(Action action)
+	{
+		TextWriter before = Console.Out;
+		var output = new StringWriter();
+		Console.SetOut(output);
+		try { action(); }
+		finally { Console.SetOut(before); }
+		return output.ToString();
+	}
+}
