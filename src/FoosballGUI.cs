@@ -2464,6 +2464,9 @@ public class FoosballGUI : MonoBehaviour
 			if (!pauseMenuOn)
 				GUI.DrawTexture(HomeScoredRect, HomeScoredImg);
 		}
+		// The lost-connection title shows for as long as QuitToMainMenu3 holds ShowLost.
+		if (ShowLost)
+			GUI.DrawTexture(HomeScoredRect, ConnLostImg);
 		//FADER
 		GUI.matrix = Matrix4x4.identity;
 		if (!(currentFaderOpacity <= 0))

@@ -39,6 +39,15 @@ static class Game
 		return Run("wait 2", "click StartButton", "wait 3");
 	}
 
+	// Runs frames until the condition holds (two seconds at most), e.g. until the settings were just saved.
+	public static string RunUntil(Func<bool> condition)
+	{
+		string log = "";
+		for (int frame = 0; frame < 100 && !condition(); frame++)
+			log += Run("wait 0.02");
+		return log;
+	}
+
 	static string Capture(Action action)
 	{
 		TextWriter before = Console.Out;
