@@ -182,14 +182,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in Engine.objects)
 				Object.Destroy(go);
-			foreach (Object o in Engine.destroyQueue)
-			{
-				o.destroyed = true;
-				if (o is GameObject go)
-					go.components.ForEach(c => c.destroyed = true);
-			}
-			Engine.destroyQueue.Clear();
-			Engine.objects.Clear();
+			Engine.DestroyQueued();
 			Engine.levelLoadTime = Engine.scaledTime;
 			Engine.BuildLevel(Level(name));
 			foreach (GameObject go in Engine.objects.ToArray())

@@ -111,6 +111,13 @@ namespace UnityEngine
 				}
 			GUI.EndPass();
 			RunCoroutines(true);
+			DestroyQueued();
+			Input.Clear();
+		}
+
+		// Objects destroyed since the last call leave the scene.
+		internal static void DestroyQueued()
+		{
 			foreach (Object o in destroyQueue.ToArray())
 			{
 				o.destroyed = true;
@@ -123,7 +130,6 @@ namespace UnityEngine
 			}
 			destroyQueue.Clear();
 			behaviours.RemoveAll(mb => mb.destroyed);
-			Input.Clear();
 		}
 
 		// Applies one typed command (see the README), then runs one frame.
