@@ -1,5 +1,5 @@
 // Part of the engine's stand-in (stubs/UnityEngine): time, screen, input, settings, logging, the
-// application and its resources. Not Unity itself; see shared/ENGINE.md.
+// application and its resources. Not Unity itself.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -144,8 +144,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Engine.Write(Convert.ToString(message, CultureInfo.InvariantCulture)); }
 
-		public static void Log(object message, Object context) { Log(message); }
-
 		public static void LogWarning(object message) { Engine.Write("Warning: " + message); }
 
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
@@ -232,8 +230,7 @@ namespace UnityEngine
 				string name = Path.GetFileNameWithoutExtension(file);
 				if (file.EndsWith(".png", StringComparison.OrdinalIgnoreCase) && type.IsAssignableFrom(typeof(Texture2D)))
 				{
-					byte[] png = File.ReadAllBytes(file);
-					return new Texture2D(BigEndian(png, 16), BigEndian(png, 20)) { name = name };
+					return new Texture2D(1, 1) { name = name };
 				}
 				if (file.EndsWith(".guiskin", StringComparison.OrdinalIgnoreCase) && type.IsAssignableFrom(typeof(GUISkin)))
 				{
@@ -246,27 +243,13 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		static int BigEndian(byte[] b, int at) { return b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3]; }
 	}
 
-	public class Texture : Object
-	{
-		public int width { get; protected set; }
-
-		public int height { get; protected set; }
-	}
-
-	public class Texture2D : Texture
+	public class Texture2D : Object
 	{
 		Color[] pixels;
 
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-			pixels = new Color[width * height];
-		}
+		public Texture2D(int width, int height) { pixels = new Color[width * height]; }
 
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 

@@ -97,7 +97,7 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text, GUIStyle style) { Draw("Label", style, text, position); }
 
-		public static void DrawTexture(Rect position, Texture image)
+		public static void DrawTexture(Rect position, Texture2D image)
 		{
 			if (!image)
 				Debug.LogError("DrawTexture: the texture is null");
@@ -135,7 +135,7 @@ namespace UnityEngine
 			return value;
 		}
 
-		public static int Toolbar(Rect position, int selected, Texture[] images, GUIStyle style)
+		public static int Toolbar(Rect position, int selected, Texture2D[] images, GUIStyle style)
 		{
 			string names = string.Join(",", images.Select(t => t ? t.name : "null"));
 			string name = Name("Toolbar", style, names);

@@ -1,5 +1,5 @@
 // Part of the engine's stand-in (stubs/UnityEngine): vectors, rotations, matrices, rects and colours,
-// handing the work to System.Numerics where it does it. Not Unity itself; see shared/ENGINE.md.
+// handing the work to System.Numerics where it does it. Not Unity itself.
 using System;
 using N = System.Numerics;
 
@@ -43,8 +43,6 @@ namespace UnityEngine
 		internal N.Vector3 n { get { return new N.Vector3(x, y, z); } }
 
 		internal static Vector3 From(N.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
-
-		public override string ToString() { return "(" + Engine.Format(x) + ", " + Engine.Format(y) + ", " + Engine.Format(z) + ")"; }
 	}
 
 	public struct Quaternion
@@ -133,17 +131,10 @@ namespace UnityEngine
 
 	public struct Color
 	{
-		public float r, g, b, a;
+		// Only the alpha is kept: nothing reads the other channels.
+		public float a;
 
-		public Color(float r, float g, float b) : this(r, g, b, 1) { }
-
-		public Color(float r, float g, float b, float a)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = a;
-		}
+		public Color(float r, float g, float b) { a = 1; }
 
 		public static Color white { get { return new Color(1, 1, 1); } }
 

@@ -51,7 +51,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Collider collider;
 	}
 
 	public struct Ray
@@ -62,7 +61,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Collider collider;
 	}
 
 	public static class Physics
@@ -113,8 +111,8 @@ namespace UnityEngine
 		static void Report(Collider a, Collider b, string message)
 		{
 			bool trigger = message == "OnTriggerEnter";
-			a.gameObject.SendMessage(message, trigger ? b : (object)new Collision { gameObject = b.gameObject, collider = b }, SendMessageOptions.DontRequireReceiver);
-			b.gameObject.SendMessage(message, trigger ? a : (object)new Collision { gameObject = a.gameObject, collider = a }, SendMessageOptions.DontRequireReceiver);
+			a.gameObject.SendMessage(message, trigger ? b : (object)new Collision { gameObject = b.gameObject }, SendMessageOptions.DontRequireReceiver);
+			b.gameObject.SendMessage(message, trigger ? a : (object)new Collision { gameObject = a.gameObject }, SendMessageOptions.DontRequireReceiver);
 		}
 
 		static bool Overlap(Collider a, Collider b)
@@ -153,7 +151,7 @@ namespace UnityEngine
 				{
 					nearest = enter;
 					any = true;
-					hitInfo = new RaycastHit { point = ray.origin + ray.direction * enter, collider = c };
+					hitInfo = new RaycastHit { point = ray.origin + ray.direction * enter };
 				}
 			}
 			return any;

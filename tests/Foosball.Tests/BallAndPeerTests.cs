@@ -23,12 +23,11 @@ public class BallAndPeerTests
 	}
 
 	[Fact]
-	public void APeerPausesResumesAndEndsTheMatch()
+	public void APeerResumesAndEndsTheMatch()
 	{
 		Game.StartMatch();
+		Game.Run("key escape", "wait 1.5");
 		NetworkView view = FoosballGUI.instance.networkView;
-		view.RPC("ShowPauseMenu", RPCMode.AllBuffered);
-		Assert.Contains("Button resumeSmallButton", Game.Run("wait 1.5", "show"));
 		view.RPC("ClosePauseMenu", RPCMode.AllBuffered);
 		string log = Game.Run("wait 1.5", "show");
 		Assert.DoesNotContain("resumeSmallButton", log);

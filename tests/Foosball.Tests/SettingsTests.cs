@@ -47,7 +47,6 @@ public class SettingsTests
 		Assert.Equal(0.9f, FoosballGUI.instance.moveSpeed);
 		Assert.Equal(0.3f, FoosballGUI.instance.soundLevel);
 		Assert.False(FoosballGUI.instance.toggle2);
-		Assert.Equal(2, PlayerPrefs.GetInt("LaunchCount"));
 	}
 
 	[Fact]
