@@ -14,7 +14,6 @@ public static class Program
 		}
 		if (args.Length >= 3)
 			FoosballScene.NewsURL = args[2];
-		Engine.PlayerPrefsFile = "PlayerPrefs.txt";
 		Engine.Load(FoosballScene.Load);
 		Engine.Console(Console.In);
 	}

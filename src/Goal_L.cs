@@ -2,23 +2,12 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// On entering the trigger, the GUI's left-side score routine starts first; the ball is moved back
-/// only after delaySpawnTime.
+/// Goal_R at the other end: on entering the trigger, the GUI's left-side score routine starts first;
+/// the ball is moved back only after delaySpawnTime.
 /// </summary>
-public class Goal_L : MonoBehaviour {
+public class Goal_L : Goal_R {
 
-	public GameObject currentBall;
-	public GameObject ballSpawn;
-
-	public float delaySpawnTime = .1f;
-
-	public FoosballGUI GUI;
-
-	public virtual void  Awake (){
-	GameObject GUI_obj =  GameObject.Find("GUI");
-		GUI = (FoosballGUI)GUI_obj.GetComponent("FoosballGUI");
-	}
-	 public virtual IEnumerator  OnTriggerEnter ( Collider other  ){
+	 public override IEnumerator  OnTriggerEnter ( Collider other  ){
 		GUI.StartCoroutine(GUI.ScoredLeft());
 		
 		currentBall = GameObject.FindWithTag ("Ball");

@@ -82,11 +82,13 @@ namespace UnityEngine
 				+ " alpha " + Engine.Format(color.a) + (enabled ? "" : " disabled"));
 		}
 
-		static void Draw(string kind, GUIStyle style, string text, Rect rect)
+		// Returns whether the pending command tapped it.
+		static bool Draw(string kind, GUIStyle style, string text, Rect rect)
 		{
 			string name = Name(kind, style, text);
-			Targeted(name);
+			bool tapped = Targeted(name);
 			Show(kind, name, text, null, rect);
+			return tapped;
 		}
 
 		public static void Box(Rect position, GUIContent content) { Draw("Box", null, null, position); }
@@ -104,13 +106,7 @@ namespace UnityEngine
 			Draw("DrawTexture", null, image ? image.name : null, position);
 		}
 
-		public static bool Button(Rect position, string text, GUIStyle style)
-		{
-			string name = Name("Button", style, text);
-			bool tapped = Targeted(name);
-			Show("Button", name, text, null, position);
-			return tapped;
-		}
+		public static bool Button(Rect position, string text, GUIStyle style) { return Draw("Button", style, text, position); }
 
 		public static bool Toggle(Rect position, bool value, string text)
 		{

@@ -7,9 +7,7 @@ public class SoundTests
 	[Fact]
 	public void TapsCollisionsAndTriggersPlayTheirSounds()
 	{
-		Game.Start();
-		string log = Game.Run("wait 2", "click StartButton", "wait 3");
-		Assert.Contains("audio: GUI plays click", log);
+		Assert.Contains("audio: GUI plays click", Game.StartMatch());
 		GameObject ball = GameObject.FindWithTag("Ball");
 		Assert.Same(ball.GetComponent<Ball_Sound>(), FoosballGUI.instance.AudioList1[0]);
 		Assert.Same(ball.GetComponent<CollisionEffects>(), FoosballGUI.instance.AudioList2[0]);
