@@ -82,6 +82,8 @@ public class FoosballGUI : MonoBehaviour
 
 	private float[] camFOV;
 
+	private float[] specialCamFOV;
+
 	public Ball_Sound[] AudioList1;
 
 	public CollisionEffects[] AudioList2;
@@ -258,9 +260,9 @@ public class FoosballGUI : MonoBehaviour
 
 	private string pauseButtonImgName = "button_pause_normal";
 
-	private float pauseRectHeight;
+	private float pauseRectHeight = 320;
 
-	private float pauseRectWidth;
+	private float pauseRectWidth = 480;
 
 	private Texture2D pauseTitleImg;
 
@@ -940,14 +942,13 @@ public class FoosballGUI : MonoBehaviour
 	public virtual void SetupMoveCameras(Camera[] camArr)
 	{
 		specialCams = camArr;
-		// camFOV is shared with SetupCameras; whichever runs last decides its contents.
-		camFOV = new float[specialCams.Length];
+		specialCamFOV = new float[specialCams.Length];
 		for (var cam = 0; cam < specialCams.Length; cam++)
 		{
-			camFOV[cam] = specialCams[cam].fieldOfView;
+			specialCamFOV[cam] = specialCams[cam].fieldOfView;
 			if (Screen.orientation == ScreenOrientation.Portrait || Screen.orientation == ScreenOrientation.PortraitUpsideDown)
 			{
-				camFOV[cam] = camFOV[cam] * (float)1.25;
+				specialCamFOV[cam] = specialCamFOV[cam] * (float)1.25;
 			}
 		}
 		print("New Special Cameras set up for this scene!");
@@ -1069,47 +1070,48 @@ public class FoosballGUI : MonoBehaviour
 
 	public virtual void CalculatePauseRect()
 	{
+		// Pause, time and score rects are scaled from the screen size they were last scaled for,
+		// 480x320 at first. On 960x640 both factors are then 2, so pauseButtonRect x -255 becomes
+		// -510 and height 64 becomes 128.
+		pauseButtonRect.x = pauseButtonRect.x * (Screen.width / pauseRectWidth);
+		pauseButtonRect.y = pauseButtonRect.y * (Screen.height / pauseRectHeight);
+		pauseButtonRect.width = pauseButtonRect.width * (Screen.width / pauseRectWidth);
+		pauseButtonRect.height = pauseButtonRect.height * (Screen.height / pauseRectHeight);
+		timeRect.x = timeRect.x * (Screen.width / pauseRectWidth);
+		timeRect.y = timeRect.y * (Screen.height / pauseRectHeight);
+		timeRect.width = timeRect.width * (Screen.width / pauseRectWidth);
+		timeRect.height = timeRect.height * (Screen.height / pauseRectHeight);
+		scoreLeftRect.x = scoreLeftRect.x * (Screen.width / pauseRectWidth);
+		scoreLeftRect.y = scoreLeftRect.y * (Screen.height / pauseRectHeight);
+		scoreLeftRect.width = scoreLeftRect.width * (Screen.width / pauseRectWidth);
+		scoreLeftRect.height = scoreLeftRect.height * (Screen.height / pauseRectHeight);
+		scoreRightRect.x = scoreRightRect.x * (Screen.width / pauseRectWidth);
+		scoreRightRect.y = scoreRightRect.y * (Screen.height / pauseRectHeight);
+		scoreRightRect.width = scoreRightRect.width * (Screen.width / pauseRectWidth);
+		scoreRightRect.height = scoreRightRect.height * (Screen.height / pauseRectHeight);
+		pauseButtonRectLarge.x = pauseButtonRectLarge.x * (Screen.width / pauseRectWidth);
+		pauseButtonRectLarge.y = pauseButtonRectLarge.y * (Screen.height / pauseRectHeight);
+		pauseButtonRectLarge.width = pauseButtonRectLarge.width * (Screen.width / pauseRectWidth);
+		pauseButtonRectLarge.height = pauseButtonRectLarge.height * (Screen.height / pauseRectHeight);
+		timeRectLarge.x = timeRectLarge.x * (Screen.width / pauseRectWidth);
+		timeRectLarge.y = timeRectLarge.y * (Screen.height / pauseRectHeight);
+		timeRectLarge.width = timeRectLarge.width * (Screen.width / pauseRectWidth);
+		timeRectLarge.height = timeRectLarge.height * (Screen.height / pauseRectHeight);
+		scoreLeftRectLarge.x = scoreLeftRectLarge.x * (Screen.width / pauseRectWidth);
+		scoreLeftRectLarge.y = scoreLeftRectLarge.y * (Screen.height / pauseRectHeight);
+		scoreLeftRectLarge.width = scoreLeftRectLarge.width * (Screen.width / pauseRectWidth);
+		scoreLeftRectLarge.height = scoreLeftRectLarge.height * (Screen.height / pauseRectHeight);
+		scoreRightRectLarge.x = scoreRightRectLarge.x * (Screen.width / pauseRectWidth);
+		scoreRightRectLarge.y = scoreRightRectLarge.y * (Screen.height / pauseRectHeight);
+		scoreRightRectLarge.width = scoreRightRectLarge.width * (Screen.width / pauseRectWidth);
+		scoreRightRectLarge.height = scoreRightRectLarge.height * (Screen.height / pauseRectHeight);
 		pauseRectHeight = Screen.height;
 		pauseRectWidth = Screen.width;
-		// Pause, time and score rects are scaled from a 480x320 reference. On 960x640 both factors
-		// are 2, so pauseButtonRect x -255 becomes -510 and height 64 becomes 128.
-		pauseButtonRect.x = pauseButtonRect.x * (Screen.width / 480.0f);
-		pauseButtonRect.y = pauseButtonRect.y * (Screen.height / 320.0f);
-		pauseButtonRect.width = pauseButtonRect.width * (Screen.width / 480.0f);
-		pauseButtonRect.height = pauseButtonRect.height * (Screen.height / 320.0f);
-		timeRect.x = timeRect.x * (Screen.width / 480.0f);
-		timeRect.y = timeRect.y * (Screen.height / 320.0f);
-		timeRect.width = timeRect.width * (Screen.width / 480.0f);
-		timeRect.height = timeRect.height * (Screen.height / 320.0f);
-		scoreLeftRect.x = scoreLeftRect.x * (Screen.width / 480.0f);
-		scoreLeftRect.y = scoreLeftRect.y * (Screen.height / 320.0f);
-		scoreLeftRect.width = scoreLeftRect.width * (Screen.width / 480.0f);
-		scoreLeftRect.height = scoreLeftRect.height * (Screen.height / 320.0f);
-		scoreRightRect.x = scoreRightRect.x * (Screen.width / 480.0f);
-		scoreRightRect.y = scoreRightRect.y * (Screen.height / 320.0f);
-		scoreRightRect.width = scoreRightRect.width * (Screen.width / 480.0f);
-		scoreRightRect.height = scoreRightRect.height * (Screen.height / 320.0f);
-		pauseButtonRectLarge.x = pauseButtonRectLarge.x * (Screen.width / 480.0f);
-		pauseButtonRectLarge.y = pauseButtonRectLarge.y * (Screen.height / 320.0f);
-		pauseButtonRectLarge.width = pauseButtonRectLarge.width * (Screen.width / 480.0f);
-		pauseButtonRectLarge.height = pauseButtonRectLarge.height * (Screen.height / 320.0f);
-		timeRectLarge.x = timeRectLarge.x * (Screen.width / 480.0f);
-		timeRectLarge.y = timeRectLarge.y * (Screen.height / 320.0f);
-		timeRectLarge.width = timeRectLarge.width * (Screen.width / 480.0f);
-		timeRectLarge.height = timeRectLarge.height * (Screen.height / 320.0f);
-		scoreLeftRectLarge.x = scoreLeftRectLarge.x * (Screen.width / 480.0f);
-		scoreLeftRectLarge.y = scoreLeftRectLarge.y * (Screen.height / 320.0f);
-		scoreLeftRectLarge.width = scoreLeftRectLarge.width * (Screen.width / 480.0f);
-		scoreLeftRectLarge.height = scoreLeftRectLarge.height * (Screen.height / 320.0f);
-		scoreRightRectLarge.x = scoreRightRectLarge.x * (Screen.width / 480.0f);
-		scoreRightRectLarge.y = scoreRightRectLarge.y * (Screen.height / 320.0f);
-		scoreRightRectLarge.width = scoreRightRectLarge.width * (Screen.width / 480.0f);
-		scoreRightRectLarge.height = scoreRightRectLarge.height * (Screen.height / 320.0f);
 	}
 
 	public virtual void DownloadNews()
 	{
-		StartCoroutine_Auto(DownloadNews(true));
+		StartCoroutine_Auto(DownloadNews(toggle1));
 	}
 
 	public virtual System.Collections.IEnumerator DownloadNews(bool on)
@@ -1406,7 +1408,7 @@ public class FoosballGUI : MonoBehaviour
 			}
 			// The loop runs on real time because scaled time slows to a stop as timeScale
 			// approaches 0.
-			if (freezeTimeTransitionDuration > 0 || instantly)
+			if (freezeTimeTransitionDuration > 0 && !instantly)
 			{
 				var currentVal = Time.timeScale;
 				var startTime = Time.realtimeSinceStartup;
@@ -1813,6 +1815,8 @@ public class FoosballGUI : MonoBehaviour
 		pauseMenuOn = false;
 		mainMenuOn = true;
 		gameover = false;
+		winleft = false;
+		winright = false;
 		isQuitting = false;
 		timeText = "00:00";
 		serverRunning = false;
@@ -1852,6 +1856,8 @@ public class FoosballGUI : MonoBehaviour
 			pauseMenuOn = false;
 			mainMenuOn = true;
 			gameover = false;
+			winleft = false;
+			winright = false;
 			isQuitting = false;
 			timeText = "00:00";
 			serverRunning = false;
@@ -2306,7 +2312,7 @@ public class FoosballGUI : MonoBehaviour
 							StartCoroutine(AnimateMenu(3, new Vector3((float)1.5, 0, 0), 0, 0.5f));
 							StartCoroutine(CloseMenu());
 							if (Network.peerType != NetworkPeerType.Disconnected && Network.connections.Length > 0)
-								networkView.RPC("ClosePauseMenu", RPCMode.AllBuffered, new object[0]);
+								networkView.RPC("ClosePauseMenu", RPCMode.OthersBuffered, new object[0]);
 
 						}
 					}

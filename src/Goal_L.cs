@@ -8,7 +8,8 @@ using System.Collections;
 public class Goal_L : Goal_R {
 
 	 public override IEnumerator  OnTriggerEnter ( Collider other  ){
-		GUI.StartCoroutine(GUI.ScoredLeft());
+		if(GUI)
+			GUI.StartCoroutine(GUI.ScoredLeft());
 		
 		currentBall = GameObject.FindWithTag ("Ball");
 		yield return new WaitForSeconds ( delaySpawnTime );

@@ -16,10 +16,13 @@ public class Goal_R : MonoBehaviour {
 
 	public virtual void  Awake (){
 	GameObject GUI_obj =  GameObject.Find("GUI");
-		GUI = (FoosballGUI)GUI_obj.GetComponent("FoosballGUI");
+		// A level entered without the GUI object has no score to keep.
+		if(GUI_obj)
+			GUI = (FoosballGUI)GUI_obj.GetComponent("FoosballGUI");
 	}
 	 public virtual IEnumerator  OnTriggerEnter ( Collider other  ){
-		GUI.StartCoroutine(GUI.ScoredRight());
+		if(GUI)
+			GUI.StartCoroutine(GUI.ScoredRight());
 		
 		currentBall = GameObject.FindWithTag ("Ball");
 		yield return new WaitForSeconds ( delaySpawnTime );

@@ -165,20 +165,17 @@ public class Player_Control : MonoBehaviour {
         DragSelect = on;
     }
 
-    /// <summary>
-    /// config2.z is the raw quaternion component, not an angle in degrees.
-    /// </summary>
     public virtual void  Reset (){
         foreach ( GameObject go in RodList ) {
             Vector3 config1 = go.transform.position;
             config1.z = 0;
             go.transform.position = config1;
-            Quaternion config2 = go.transform.rotation;
+            Vector3 config2 = go.transform.eulerAngles;
             config2.z = 0;
-            go.transform.rotation = config2;
+            go.transform.eulerAngles = config2;
         }
     }
-    public virtual void  FixedUpdate (){
+    public virtual void  Update (){
         //Move Controled rod
         if(Time.timeScale ==  1) {
                 //Remote

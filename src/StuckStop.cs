@@ -9,20 +9,22 @@ public class StuckStop : MonoBehaviour {
 
 	/// <summary>
 	/// Only contact with a Player_R object starts the timer; any other contact or any exit clears
-	/// stuck.
+	/// stuck. Every contact and exit first stops the timer and the impulses already running.
 	/// </summary>
 	public virtual void  OnCollisionEnter ( Collision collision   ){
+		StopAllCoroutines();
 		if(collision.gameObject.tag == "Player_R")
 			StartCoroutine(startCounting() );
 		else
 			stuck=false;
 	}
 	public virtual void  OnCollisionExit ( Collision collision   ){
+		StopAllCoroutines();
 		stuck=false;
 	}
 
 	/// <summary>
-	/// stuck is set after the wait even if the contact has already ended during it.
+	/// stuck is set once the contact has lasted the whole wait; an exit during it stops this.
 	/// </summary>
 	public virtual IEnumerator  startCounting (){
 		yield return StartCoroutine (Wait.WaitForSecRealtime(stuckTime));

@@ -21,7 +21,7 @@ namespace UnityEngine
 
 	public enum NetworkPeerType { Disconnected }
 
-	public enum RPCMode { AllBuffered }
+	public enum RPCMode { AllBuffered, OthersBuffered }
 
 	public enum NetworkConnectionError { }
 
@@ -48,9 +48,11 @@ namespace UnityEngine
 
 	public class NetworkView : Component
 	{
-		// With no peers, every mode the game uses includes this peer, so the call runs here.
+		// With no peers, a call for all runs here and a call for the others reaches no one.
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
+			if (mode == RPCMode.OthersBuffered)
+				return;
 			if (args.Length == 0)
 				gameObject.SendMessage(name);
 			else

@@ -10,7 +10,9 @@ public class BallAndPeerTests
 		Game.StartMatch();
 		GameObject ball = GameObject.FindWithTag("Ball");
 		StuckStop stuckStop = ball.GetComponent<StuckStop>();
-		// Above the table, so that only the rod touches it.
+		// Above the table, so that only the rod touches it. A contact shorter than stuckTime leaves it free.
+		Game.Run("move Ball 5.25 0.2 0", "wait 0.5", "move Ball 0 0.2 0", "wait 0.7");
+		Assert.False(stuckStop.stuck);
 		Game.Run("move Ball 5.25 0.2 0", "wait 0.9");
 		Assert.False(stuckStop.stuck);
 		Assert.Equal(0f, ball.rigidbody.velocity.x);

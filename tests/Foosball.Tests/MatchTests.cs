@@ -128,6 +128,10 @@ public class MatchTests
 		Assert.Null(GameObject.FindWithTag("Ball"));
 		Assert.Empty(Rods("Player_L"));
 		Assert.Empty(Rods("Player_R"));
+
+		log = Game.Run("click StartButton", "wait 3") + ScoreTen(6.2f) + Game.Run("wait 1.5", "show");
+		Assert.Contains("DrawTexture Home_Win", log);
+		Assert.DoesNotContain("Away_Win", log);
 	}
 
 	[Fact]

@@ -51,11 +51,21 @@ public class NewsTests
 		public void Dispose() { listener.Stop(); }
 	}
 
+	// A later launch, News having been switched on at the one before.
+	static void StartWithNewsOn(string news)
+	{
+		string prefs = System.IO.Path.GetTempFileName();
+		Game.Start(prefs: prefs);
+		Game.Run("wait 0.1");
+		PlayerPrefs.SetInt("Toggle1", 1);
+		Game.Start(news: news, prefs: prefs);
+	}
+
 	static string NewsFor(string reply)
 	{
 		using (var server = new NewsServer(reply))
 		{
-			Game.Start(news: server.Url + "news.txt");
+			StartWithNewsOn(server.Url + "news.txt");
 			Game.Run("wait 2");
 		}
 		return FoosballGUI.instance.newsText;
@@ -80,7 +90,7 @@ public class NewsTests
 		Assert.Equal("Downloading News Failed.\n\n\n\n\n", NewsFor("x|nothing today"));
 		Assert.Equal("Server under repair", NewsFor("Error|Server under repair"));
 		Assert.Equal("Downloading News Failed\nPlease try again later!", NewsFor("<html><body>Not here</body></html>"));
-		Game.Start(news: "http://127.0.0.1:" + FreePort() + "/news.txt");
+		StartWithNewsOn("http://127.0.0.1:" + FreePort() + "/news.txt");
 		Game.Run("wait 0.5");
 		Assert.Equal("No News, you're offline...\n\n\n\n\n", FoosballGUI.instance.newsText);
 	}
@@ -91,7 +101,9 @@ public class NewsTests
 		using (var server = new NewsServer("Cup final tonight|http://news.test/cup"))
 		{
 			Game.Start(news: server.Url + "news.txt");
-			Game.Run("wait 2", "click SettingsButton", "wait 1", "set onOffSlider#0 1");
+			Game.Run("wait 2");
+			Assert.Equal(FoosballGUI.instance.newsTextIfOffline, FoosballGUI.instance.newsText);
+			Game.Run("click SettingsButton", "wait 1", "set onOffSlider#0 1");
 			Game.RunUntil(() => PlayerPrefs.HasKey("Toggle1"));
 			Game.Run("set onOffSlider#0 0");
 			Game.RunUntil(() => !PlayerPrefs.HasKey("Toggle1"));

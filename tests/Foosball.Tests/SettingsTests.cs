@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -68,8 +69,9 @@ public class SettingsTests
 	public void TurningTheDeviceRotatesTheGuiSwapsTheSizeAndMovesTheCameras()
 	{
 		Game.Start();
-		Game.Run("wait 2");
 		Camera side = GameObject.Find("SideCamera").GetComponent<Camera>();
+		side.fieldOfView = 40;
+		Game.Run("wait 2");
 		Assert.Equal(-0.25f, side.transform.position.z, 2);
 		Game.Run("orient Portrait", "wait 1");
 		Assert.Equal(-90f, FoosballGUI.instance.matrixAngle);
@@ -98,5 +100,14 @@ public class SettingsTests
 		Assert.NotNull(GameObject.Find("table_full(Clone)"));
 		Assert.NotNull(GameObject.Find("L1_L(Clone)"));
 		Assert.Null(GameObject.Find("L1(Clone)"));
+
+		// A window resized to 480x320 and back keeps the HUD where it was.
+		string pause = log.Split('\n').First(line => line.StartsWith("Button ButtonPauseLarge"));
+		Engine.ScreenWidth = 480;
+		Engine.ScreenHeight = 320;
+		Game.Run("wait 0.1");
+		Engine.ScreenWidth = 1024;
+		Engine.ScreenHeight = 768;
+		Assert.Contains(pause, Game.Run("wait 0.1", "show"));
 	}
 }
