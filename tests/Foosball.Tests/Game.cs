@@ -23,6 +23,16 @@ static class Game
 		return Capture(() => Engine.Load(FoosballScene.Load));
 	}
 
+	// A later launch, with the toggle `key` saved at the one before.
+	public static void StartWithSaved(string key, int value, string news = "")
+	{
+		string prefs = Path.GetTempFileName();
+		Start(prefs: prefs);
+		Run("wait 0.1");
+		PlayerPrefs.SetInt(key, value);
+		Start(news: news, prefs: prefs);
+	}
+
 	public static string Run(params string[] commands)
 	{
 		return Capture(() =>

@@ -44,11 +44,7 @@ public class MatchTests
 	[Fact]
 	public void InDragSelectModeEveryMovePicksTheRodUnderTheFinger()
 	{
-		string prefs = System.IO.Path.GetTempFileName();
-		Game.Start(prefs: prefs);
-		Game.Run("wait 0.1");
-		PlayerPrefs.SetInt("Toggle2", 0);
-		Game.Start(prefs: prefs);
+		Game.StartWithSaved("Toggle2", 0);
 		Game.Run("wait 2", "click StartButton", "wait 3");
 		Assert.True(Player_Control.inst.DragSelect);
 		// L2 lies at x -3.75 (screen 120), L3 at -0.75 (screen 216).

@@ -51,21 +51,11 @@ public class NewsTests
 		public void Dispose() { listener.Stop(); }
 	}
 
-	// A later launch, News having been switched on at the one before.
-	static void StartWithNewsOn(string news)
-	{
-		string prefs = System.IO.Path.GetTempFileName();
-		Game.Start(prefs: prefs);
-		Game.Run("wait 0.1");
-		PlayerPrefs.SetInt("Toggle1", 1);
-		Game.Start(news: news, prefs: prefs);
-	}
-
 	static string NewsFor(string reply)
 	{
 		using (var server = new NewsServer(reply))
 		{
-			StartWithNewsOn(server.Url + "news.txt");
+			Game.StartWithSaved("Toggle1", 1, server.Url + "news.txt");
 			Game.Run("wait 2");
 		}
 		return FoosballGUI.instance.newsText;
@@ -90,7 +80,7 @@ public class NewsTests
 		Assert.Equal("Downloading News Failed.\n\n\n\n\n", NewsFor("x|nothing today"));
 		Assert.Equal("Server under repair", NewsFor("Error|Server under repair"));
 		Assert.Equal("Downloading News Failed\nPlease try again later!", NewsFor("<html><body>Not here</body></html>"));
-		StartWithNewsOn("http://127.0.0.1:" + FreePort() + "/news.txt");
+		Game.StartWithSaved("Toggle1", 1, "http://127.0.0.1:" + FreePort() + "/news.txt");
 		Game.Run("wait 0.5");
 		Assert.Equal("No News, you're offline...\n\n\n\n\n", FoosballGUI.instance.newsText);
 	}
