@@ -954,14 +954,14 @@ public class FoosballGUI : MonoBehaviour
 		print("New Special Cameras set up for this scene!");
 	}
 
-	public virtual void SetupAudioSources(Ball_Sound[] AudioSource1)
+	public virtual void SetupAudioSources(Ball_Sound[] audioList)
 	{
-		AudioList1 = AudioSource1;
+		AudioList1 = audioList;
 	}
 
-	public virtual void SetupCollisionAudio(CollisionEffects[] AudioSource2)
+	public virtual void SetupCollisionAudio(CollisionEffects[] collisionAudio)
 	{
-		AudioList2 = AudioSource2;
+		AudioList2 = collisionAudio;
 	}
 
 	public virtual void updateAudioList()
@@ -1137,10 +1137,10 @@ public class FoosballGUI : MonoBehaviour
 				platform = 8;
 			else if (Application.platform == RuntimePlatform.PS3)
 				platform = 9;
-			var _url = newsURL;
+			var url = newsURL;
 			// Query carries gameID, version, the platform number above and the launch count.
-			_url = _url + ("?gid=" + gameID + "&v=" + version + "&pf=" + platform + "&l=" + launchCount);
-			print(_url);
+			url = url + "?gid=" + gameID + "&v=" + version + "&pf=" + platform + "&l=" + launchCount;
+			print(url);
 			// Calls made more than 20 s after startup reuse the text and link stored by an earlier
 			// download when there is one, instead of fetching again.
 			if (Time.realtimeSinceStartup > (float)20)
@@ -1154,7 +1154,7 @@ public class FoosballGUI : MonoBehaviour
 				}
 			}
 			newsText = "Loading News...\n\n\n\n\n";
-			var news = new WWW(_url);
+			var news = new WWW(url);
 			var startTime = Time.realtimeSinceStartup;
 			var timeout = 10f;
 			// Polling uses real time because menus set timeScale to 0. The request is abandoned on
@@ -2087,10 +2087,9 @@ public class FoosballGUI : MonoBehaviour
 			if (backgroundImg)
 			{
 				{
-					var _ref_ = GUI.color;
-					var _out_ = currentBGOpacity * backgroundMaxOpacity;
-					_ref_.a = _out_;
-					GUI.color = _ref_;
+					var color = GUI.color;
+					color.a = currentBGOpacity * backgroundMaxOpacity;
+					GUI.color = color;
 				}
 				// The background is a square centred on the origin, with a margin of
 				// backgroundSizeFactor on every side of the longer screen edge. On 480x320 with
@@ -2101,10 +2100,9 @@ public class FoosballGUI : MonoBehaviour
 				else
 					GUI.DrawTexture(new Rect((-0.5f - backgroundSizeFactor) * Screen.height, (-0.5f - backgroundSizeFactor) * Screen.height, Screen.height * (1 + backgroundSizeFactor * 2), Screen.height * (1 + backgroundSizeFactor * 2)), backgroundImg);
 				{
-					var _ref_ = GUI.color;
-					var _out_ = (float)1;
-					_ref_.a = _out_;
-					GUI.color = _ref_;
+					var color = GUI.color;
+					color.a = 1;
+					GUI.color = color;
 				}
 			}
 			// Bars are boxes reaching from off-screen to topBarPos and bottomBarPos times
@@ -2125,10 +2123,9 @@ public class FoosballGUI : MonoBehaviour
 				if (new Rect(-1, -1, 2, 2).Contains(matPos[0]))
 				{
 					{
-						var _ref_ = GUI.color;
-						var _out_ = guiOpacity[0];
-						_ref_.a = _out_;
-						GUI.color = _ref_;
+						var color = GUI.color;
+						color.a = guiOpacity[0];
+						GUI.color = color;
 					}
 					quat.eulerAngles = matAngle[0];
 					matpos = new Vector3(Mathf.Round(Screen.width * matPos[0].x), Mathf.Round(Screen.height * matPos[0].y), matPos[0].z);
@@ -2195,10 +2192,9 @@ public class FoosballGUI : MonoBehaviour
 						GUI.enabled = false;
 					}
 					{
-						var _ref_ = GUI.color;
-						var _out_ = guiOpacity[2];
-						_ref_.a = _out_;
-						GUI.color = _ref_;
+						var color = GUI.color;
+						color.a = guiOpacity[2];
+						GUI.color = color;
 					}
 					quat.eulerAngles = matAngle[2];
 					matpos = new Vector3(Mathf.Round(Screen.width * matPos[2].x), Mathf.Round(Screen.height * matPos[2].y), matPos[2].z);
@@ -2234,10 +2230,9 @@ public class FoosballGUI : MonoBehaviour
 				if (new Rect(-1, -1, 2, 2).Contains(matPos[3]))
 				{
 					{
-						var _ref_ = GUI.color;
-						var _out_ = guiOpacity[3];
-						_ref_.a = _out_;
-						GUI.color = _ref_;
+						var color = GUI.color;
+						color.a = guiOpacity[3];
+						GUI.color = color;
 					}
 					quat.eulerAngles = matAngle[3];
 					matpos = new Vector3(Mathf.Round(Screen.width * matPos[3].x), Mathf.Round(Screen.height * matPos[3].y), matPos[3].z);
@@ -2400,10 +2395,9 @@ public class FoosballGUI : MonoBehaviour
 			GUI.matrix = Matrix4x4.TRS(matpos, quat, globalScale);
 			guiMatrix = GUI.matrix;
 			{
-				var _ref_ = GUI.color;
-				var _out_ = 1 - currentBGOpacity;
-				_ref_.a = _out_;
-				GUI.color = _ref_;
+				var color = GUI.color;
+				color.a = 1 - currentBGOpacity;
+				GUI.color = color;
 			}
 			if (isIPad)
 			{
@@ -2424,10 +2418,9 @@ public class FoosballGUI : MonoBehaviour
 				UpdateLevelTime();
 				GUI.Label(timeRectLarge, timeText);
 				{
-					var _ref_ = GUI.color;
-					var _out_ = (float)1;
-					_ref_.a = _out_;
-					GUI.color = _ref_;
+					var color = GUI.color;
+					color.a = 1;
+					GUI.color = color;
 				}
 				GUI.DrawTexture(scoreLeftRectLarge, ScoreLeftImg);
 				GUI.DrawTexture(scoreRightRectLarge, ScoreRightImg);
@@ -2449,10 +2442,9 @@ public class FoosballGUI : MonoBehaviour
 				UpdateLevelTime();
 				GUI.Label(timeRect, timeText);
 				{
-					var _ref_ = GUI.color;
-					var _out_ = (float)1;
-					_ref_.a = _out_;
-					GUI.color = _ref_;
+					var color = GUI.color;
+					color.a = 1;
+					GUI.color = color;
 				}
 				GUI.DrawTexture(scoreLeftRect, ScoreLeftImg);
 				GUI.DrawTexture(scoreRightRect, ScoreRightImg);
@@ -2478,17 +2470,15 @@ public class FoosballGUI : MonoBehaviour
 		if (!(currentFaderOpacity <= 0))
 		{
 			{
-				var _out_ = currentFaderOpacity;
-				var _ref_ = GUI.color;
-				_ref_.a = _out_;
-				GUI.color = _ref_;
+				var color = GUI.color;
+				color.a = currentFaderOpacity;
+				GUI.color = color;
 			}
 			GUI.DrawTexture(new Rect(0, 0, (float)Screen.width, (float)Screen.height), faderImg);
 			{
-				var _out_ = (float)1;
-				var _ref_ = GUI.color;
-				_ref_.a = _out_;
-				GUI.color = _ref_;
+				var color = GUI.color;
+				color.a = 1;
+				GUI.color = color;
 			}
 		}
 	}

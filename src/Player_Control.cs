@@ -167,12 +167,12 @@ public class Player_Control : MonoBehaviour {
 
     public virtual void  Reset (){
         foreach ( GameObject go in RodList ) {
-            Vector3 config1 = go.transform.position;
-            config1.z = 0;
-            go.transform.position = config1;
-            Vector3 config2 = go.transform.eulerAngles;
-            config2.z = 0;
-            go.transform.eulerAngles = config2;
+            Vector3 position = go.transform.position;
+            position.z = 0;
+            go.transform.position = position;
+            Vector3 angles = go.transform.eulerAngles;
+            angles.z = 0;
+            go.transform.eulerAngles = angles;
         }
     }
     public virtual void  Update (){
@@ -261,28 +261,28 @@ public class Player_Control : MonoBehaviour {
 
     //find nearest object on x axis - remote control mode
     public virtual GameObject closestRod ( Vector3 position   ){
-        float num = Mathf.Infinity;
-        float position2 = 0;
-        foreach ( GameObject value in RodList ) {
-            position2 = value.transform.position.x - position.x * 1 ;
-            float value2 = Mathf.Abs(position2);
-            if ( value2 < num ) {
-                targetRod   = value;
-                num = value2;
+        float closestDistance = Mathf.Infinity;
+        float difference = 0;
+        foreach ( GameObject rod in RodList ) {
+            difference = rod.transform.position.x - position.x * 1 ;
+            float distance = Mathf.Abs(difference);
+            if ( distance < closestDistance ) {
+                targetRod   = rod;
+                closestDistance = distance;
             }
         }
         return targetRod;
     }
     //find nearest object on x axis - without remote
     public virtual GameObject closestRod2 ( Vector3 position   ){
-        float num = Mathf.Infinity;
-        float position2 = 0;
-        foreach ( GameObject value in RodList ) {
-            position2 = value.transform.position.x - position.x * offset ;
-            float value2 = Mathf.Abs(position2);
-            if ( value2 < num ) {
-                targetRod   = value;
-                num = value2;
+        float closestDistance = Mathf.Infinity;
+        float difference = 0;
+        foreach ( GameObject rod in RodList ) {
+            difference = rod.transform.position.x - position.x * offset ;
+            float distance = Mathf.Abs(difference);
+            if ( distance < closestDistance ) {
+                targetRod   = rod;
+                closestDistance = distance;
             }
         }
         return targetRod;
