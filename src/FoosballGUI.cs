@@ -366,7 +366,7 @@ public class FoosballGUI : MonoBehaviour
 
 	private Quaternion quat = Quaternion.identity;
 
-	public Vector3[] matPos = new Vector3[] { new Vector3((float)-1.5, 0, 0), new Vector3((float)1.5, 0, 0), new Vector3((float)1.5, 0, 0), new Vector3((float)1.5, 0, 0), new Vector3((float)1.5, 0, 0), new Vector3((float)1.5, 0, 0) };
+	public Vector3[] matPos = new Vector3[] { new Vector3(-1.5f, 0, 0), new Vector3(1.5f, 0, 0), new Vector3(1.5f, 0, 0), new Vector3(1.5f, 0, 0), new Vector3(1.5f, 0, 0), new Vector3(1.5f, 0, 0) };
 
 	public Vector3[] matScale = new Vector3[] { Vector3.one, Vector3.one, Vector3.one, Vector3.one, Vector3.one, Vector3.one };
 
@@ -418,77 +418,77 @@ public class FoosballGUI : MonoBehaviour
 
 	private string popupMessageYes = string.Empty;
 
-	private Rect mainMenuTitleRect = new Rect((float)-228, (float)-160, (float)490, (float)95);
+	private Rect mainMenuTitleRect = new Rect(-228, -160, 490, 95);
 
-	private Rect mainMenuB1Rect = new Rect((float)-151, (float)-70, (float)256, (float)50);
+	private Rect mainMenuB1Rect = new Rect(-151, -70, 256, 50);
 
-	private Rect mainMenuB2Rect = new Rect((float)-113, -19.5f, (float)256, (float)50);
+	private Rect mainMenuB2Rect = new Rect(-113, -19.5f, 256, 50);
 
-	private Rect mainMenuB3Rect = new Rect((float)-151, (float)33, (float)256, (float)50);
+	private Rect mainMenuB3Rect = new Rect(-151, 33, 256, 50);
 
-	private Rect difficultyRadioRect = new Rect((float)-232, 39.4f, (float)512, (float)32);
+	private Rect difficultyRadioRect = new Rect(-232, 39.4f, 512, 32);
 
-	private Rect mainMenuNewsRect = new Rect((float)-230, (float)78, (float)460, (float)47);
+	private Rect mainMenuNewsRect = new Rect(-230, 78, 460, 47);
 
-	private Rect backButtonRect = new Rect((float)-236, (float)68, (float)128, (float)50);
+	private Rect backButtonRect = new Rect(-236, 68, 128, 50);
 
-	private Rect quitButtonRect = new Rect((float)-236, (float)68, (float)128, (float)50);
+	private Rect quitButtonRect = new Rect(-236, 68, 128, 50);
 
-	private Rect resumeButtonRect = new Rect((float)93, (float)68, (float)128, (float)50);
+	private Rect resumeButtonRect = new Rect(93, 68, 128, 50);
 
-	private Rect settingsTitleRect = new Rect((float)-245, (float)-181, (float)490, (float)95);
+	private Rect settingsTitleRect = new Rect(-245, -181, 490, 95);
 
-	private Rect settingsSlider1Rect = new Rect((float)-95, (float)-99, (float)325, (float)32);
+	private Rect settingsSlider1Rect = new Rect(-95, -99, 325, 32);
 
-	private Rect settingsSlider2Rect = new Rect((float)-95, (float)-61, (float)325, (float)32);
+	private Rect settingsSlider2Rect = new Rect(-95, -61, 325, 32);
 
-	private Rect settingsSlider3Rect = new Rect((float)-95, (float)-24, (float)325, (float)32);
+	private Rect settingsSlider3Rect = new Rect(-95, -24, 325, 32);
 
-	private Rect Toggle1TitleRect = new Rect((float)-235, (float)16, (float)128, (float)39);
+	private Rect Toggle1TitleRect = new Rect(-235, 16, 128, 39);
 
-	private Rect Toggle2TitleRect = new Rect((float)0, (float)16, (float)128, (float)39);
+	private Rect Toggle2TitleRect = new Rect(0, 16, 128, 39);
 
-	private Rect settingsToggle1Rect = new Rect((float)-235, (float)15, (float)215, (float)41);
+	private Rect settingsToggle1Rect = new Rect(-235, 15, 215, 41);
 
-	private Rect settingsToggle2Rect = new Rect((float)15, (float)15, (float)215, (float)41);
+	private Rect settingsToggle2Rect = new Rect(15, 15, 215, 41);
 
-	private Rect spinLabelRect = new Rect((float)-230, (float)-108, (float)115, (float)32);
+	private Rect spinLabelRect = new Rect(-230, -108, 115, 32);
 
-	private Rect moveLabelRect = new Rect((float)-233, (float)-72, (float)128, (float)32);
+	private Rect moveLabelRect = new Rect(-233, -72, 128, 32);
 
-	private Rect soundLabelRect = new Rect((float)-233, (float)-33, (float)128, (float)32);
+	private Rect soundLabelRect = new Rect(-233, -33, 128, 32);
 
-	private Rect popupRect = new Rect((float)-160, (float)-73, (float)320, (float)156);
+	private Rect popupRect = new Rect(-160, -73, 320, 156);
 
-	private Rect popupTitle = new Rect((float)-140, (float)-63, (float)288, (float)64);
+	private Rect popupTitle = new Rect(-140, -63, 288, 64);
 
-	private Rect popupNoRect = new Rect((float)-140, (float)13, (float)120, (float)52);
+	private Rect popupNoRect = new Rect(-140, 13, 120, 52);
 
-	private Rect popupYesRect = new Rect((float)10, (float)13, (float)120, (float)52);
+	private Rect popupYesRect = new Rect(10, 13, 120, 52);
 
-	public Rect pauseButtonRect = new Rect((float)-255, (float)-190, (float)512, (float)64);
+	public Rect pauseButtonRect = new Rect(-255, -190, 512, 64);
 
-	public Rect timeRect = new Rect((float)-31, (float)-159, (float)65, (float)25);
+	public Rect timeRect = new Rect(-31, -159, 65, 25);
 
-	public Rect scoreLeftRect = new Rect((float)99, (float)-160, (float)25, (float)25);
+	public Rect scoreLeftRect = new Rect(99, -160, 25, 25);
 
-	public Rect scoreRightRect = new Rect((float)-122, (float)-160, (float)25, (float)25);
+	public Rect scoreRightRect = new Rect(-122, -160, 25, 25);
 
-	public Rect pauseButtonRectLarge = new Rect((float)-255, (float)-190, (float)512, (float)64);
+	public Rect pauseButtonRectLarge = new Rect(-255, -190, 512, 64);
 
-	public Rect timeRectLarge = new Rect((float)-31, (float)-159, (float)65, (float)25);
+	public Rect timeRectLarge = new Rect(-31, -159, 65, 25);
 
-	public Rect scoreLeftRectLarge = new Rect((float)99, (float)-155, (float)30, (float)30);
+	public Rect scoreLeftRectLarge = new Rect(99, -155, 30, 30);
 
-	public Rect scoreRightRectLarge = new Rect((float)-122, (float)-155, (float)30, (float)30);
+	public Rect scoreRightRectLarge = new Rect(-122, -155, 30, 30);
 
-	private Rect HomeScoredRect = new Rect((float)-200, (float)-64, (float)400, (float)128);
+	private Rect HomeScoredRect = new Rect(-200, -64, 400, 128);
 
-	private Rect AwayScoredRect = new Rect((float)-200, (float)-64, (float)400, (float)128);
+	private Rect AwayScoredRect = new Rect(-200, -64, 400, 128);
 
-	private Rect WinHomeTitleRect = new Rect((float)-175, (float)-100, (float)364, (float)262);
+	private Rect WinHomeTitleRect = new Rect(-175, -100, 364, 262);
 
-	private Rect WinAwayTitleRect = new Rect((float)-182, (float)-100, (float)364, (float)262);
+	private Rect WinAwayTitleRect = new Rect(-182, -100, 364, 262);
 
 	private bool isUnityPro;
 
@@ -500,11 +500,11 @@ public class FoosballGUI : MonoBehaviour
 
 	private float timeoutHostList;
 
-	private float lastHostListRequest = (float)-1000;
+	private float lastHostListRequest = -1000;
 
 	private float hostListRefreshTimeout = 10;
 
-	private ConnectionTesterStatus natCapable = ((ConnectionTesterStatus)(-1));
+	private ConnectionTesterStatus natCapable = ConnectionTesterStatus.Undetermined;
 
 	private bool filterNATHosts = true;
 
@@ -578,8 +578,8 @@ public class FoosballGUI : MonoBehaviour
 	{
 		// These helpers anchor a rect to a screen corner in the centre-origin GUI space. With
 		// screenWidth 480 and scale 2, x 10 becomes -240 + 20 = -220.
-		myRect.x = 0 - screenWidth * 0.5f + myRect.x * scaleFactor;
-		myRect.y = 0 - screenHeight * 0.5f + myRect.y * scaleFactor;
+		myRect.x = -screenWidth * 0.5f + myRect.x * scaleFactor;
+		myRect.y = -screenHeight * 0.5f + myRect.y * scaleFactor;
 		myRect.width = myRect.width * scaleFactor;
 		myRect.height = myRect.height * scaleFactor;
 		return myRect;
@@ -588,7 +588,7 @@ public class FoosballGUI : MonoBehaviour
 	public virtual Rect ScaleRectTopRight(Rect myRect)
 	{
 		myRect.x = screenWidth * 0.5f + myRect.x * scaleFactor;
-		myRect.y = 0 - screenHeight * 0.5f + myRect.y * scaleFactor;
+		myRect.y = -screenHeight * 0.5f + myRect.y * scaleFactor;
 		myRect.width = myRect.width * scaleFactor;
 		myRect.height = myRect.height * scaleFactor;
 		return myRect;
@@ -596,7 +596,7 @@ public class FoosballGUI : MonoBehaviour
 
 	public virtual Rect ScaleRectBottomLeft(Rect myRect)
 	{
-		myRect.x = 0 - screenWidth * 0.5f + myRect.x * scaleFactor;
+		myRect.x = -screenWidth * 0.5f + myRect.x * scaleFactor;
 		myRect.y = screenHeight * 0.5f + myRect.y * scaleFactor;
 		myRect.width = myRect.width * scaleFactor;
 		myRect.height = myRect.height * scaleFactor;
@@ -617,21 +617,21 @@ public class FoosballGUI : MonoBehaviour
 	/// </summary>
 	public virtual Rect PositionRectTopLeft(Rect myRect)
 	{
-		myRect.x = 0 - screenWidth * 0.5f + myRect.x;
-		myRect.y = 0 - screenHeight * 0.5f + myRect.y;
+		myRect.x = -screenWidth * 0.5f + myRect.x;
+		myRect.y = -screenHeight * 0.5f + myRect.y;
 		return myRect;
 	}
 
 	public virtual Rect PositionRectTopRight(Rect myRect)
 	{
 		myRect.x = screenWidth * 0.5f + myRect.x;
-		myRect.y = 0 - screenHeight * 0.5f + myRect.y;
+		myRect.y = -screenHeight * 0.5f + myRect.y;
 		return myRect;
 	}
 
 	public virtual Rect PositionRectBottomLeft(Rect myRect)
 	{
-		myRect.x = 0 - screenWidth * 0.5f + myRect.x;
+		myRect.x = -screenWidth * 0.5f + myRect.x;
 		myRect.y = screenHeight * 0.5f + myRect.y;
 		return myRect;
 	}
@@ -766,7 +766,7 @@ public class FoosballGUI : MonoBehaviour
 		// the saved speeds, volume and toggles).
 		if (!PlayerPrefs.HasKey("MusicLevel"))
 		{
-			PlayerPrefs.SetFloat("Difficulty", (float)difficulty);
+			PlayerPrefs.SetFloat("Difficulty", difficulty);
 			PlayerPrefs.SetFloat("MoveSpeed", moveSpeed);
 			PlayerPrefs.SetFloat("SpinSpeed", spinSpeed);
 			PlayerPrefs.SetFloat("SoundLevel", soundLevel);
@@ -898,7 +898,7 @@ public class FoosballGUI : MonoBehaviour
 
 	public virtual string GetCurrentResourcePath()
 	{
-		if (scaleFactor <= (float)1.5)
+		if (scaleFactor <= 1.5f)
 		{
 			return resourcePath100Percent;
 		}
@@ -921,7 +921,7 @@ public class FoosballGUI : MonoBehaviour
 			camFOV[cam] = cams[cam].fieldOfView;
 			if (Screen.orientation == ScreenOrientation.Portrait || Screen.orientation == ScreenOrientation.PortraitUpsideDown)
 			{
-				camFOV[cam] = camFOV[cam] * (float)1.25;
+				camFOV[cam] = camFOV[cam] * 1.25f;
 			}
 		}
 		print("New Cameras set up for this scene!");
@@ -948,7 +948,7 @@ public class FoosballGUI : MonoBehaviour
 			specialCamFOV[cam] = specialCams[cam].fieldOfView;
 			if (Screen.orientation == ScreenOrientation.Portrait || Screen.orientation == ScreenOrientation.PortraitUpsideDown)
 			{
-				specialCamFOV[cam] = specialCamFOV[cam] * (float)1.25;
+				specialCamFOV[cam] = specialCamFOV[cam] * 1.25f;
 			}
 		}
 		print("New Special Cameras set up for this scene!");
@@ -1143,7 +1143,7 @@ public class FoosballGUI : MonoBehaviour
 			print(url);
 			// Calls made more than 20 s after startup reuse the text and link stored by an earlier
 			// download when there is one, instead of fetching again.
-			if (Time.realtimeSinceStartup > (float)20)
+			if (Time.realtimeSinceStartup > 20)
 			{
 				if (PlayerPrefs.HasKey("News"))
 				{
@@ -1304,14 +1304,14 @@ public class FoosballGUI : MonoBehaviour
 					var targetFOV = camFOV[i];
 					if (orient == DeviceOrientation.Portrait || orient == DeviceOrientation.PortraitUpsideDown)
 					{
-						targetFOV *= (float)0.8;
+						targetFOV *= 0.8f;
 					}
 					StartCoroutine(ChangeFOV(cams[i], targetFOV, duration));
 				}
 			}
 			// The dimensions switch halfway through the rotation, at half of duration, so layout
 			// changes while the GUI is about side-on.
-			StartCoroutine_Auto(UpdateInternalScreenDimensionsInSec(duration * (float)0.5, orient));
+			StartCoroutine_Auto(UpdateInternalScreenDimensionsInSec(duration * 0.5f, orient));
 			var currentAngle = matrixAngle;
 			var startTime = Time.realtimeSinceStartup;
 			// With a zero duration the loop never runs and the target is set directly.
@@ -1353,7 +1353,7 @@ public class FoosballGUI : MonoBehaviour
 				{
 					for (var i = 0; i < cams.Length; i++)
 					{
-						var nextFOV = camFOV[i] * (float)0.8;
+						var nextFOV = camFOV[i] * 0.8f;
 						if (orient == DeviceOrientation.Portrait || orient == DeviceOrientation.PortraitUpsideDown)
 						{
 							nextFOV = camFOV[i];
@@ -1404,7 +1404,7 @@ public class FoosballGUI : MonoBehaviour
 			float targetVal = 0;
 			if (Time.timeScale == 0)
 			{
-				targetVal = (float)1;
+				targetVal = 1;
 			}
 			// The loop runs on real time because scaled time slows to a stop as timeScale
 			// approaches 0.
@@ -1412,7 +1412,7 @@ public class FoosballGUI : MonoBehaviour
 			{
 				var currentVal = Time.timeScale;
 				var startTime = Time.realtimeSinceStartup;
-				var durationVal = 1 / (float)freezeTimeTransitionDuration;
+				var durationVal = 1 / freezeTimeTransitionDuration;
 				while (Time.realtimeSinceStartup - startTime < freezeTimeTransitionDuration)
 				{
 					Time.timeScale = Mathf.SmoothStep(currentVal, targetVal, (Time.realtimeSinceStartup - startTime) * durationVal);
@@ -1451,7 +1451,7 @@ public class FoosballGUI : MonoBehaviour
 	{
 		var currentOpacity = currentBGOpacity;
 		var startTime = Time.realtimeSinceStartup;
-		var durationVal = 1 / (float)duration;
+		var durationVal = 1 / duration;
 		while (Time.realtimeSinceStartup - startTime < duration)
 		{
 			currentBGOpacity = Mathf.SmoothStep(currentOpacity, targetVal, (Time.realtimeSinceStartup - startTime) * durationVal);
@@ -1492,7 +1492,7 @@ public class FoosballGUI : MonoBehaviour
 		var durationVal = 1 / duration;
 		// SmoothStep clamps at the target, so the extra 0.1 s only holds the final value and keeps
 		// menuBusy set a little longer.
-		while (Time.realtimeSinceStartup - startTime < duration + (float)0.1)
+		while (Time.realtimeSinceStartup - startTime < duration + 0.1f)
 		{
 			matPos[menuID].x = Mathf.SmoothStep(currentMenuPos.x, targetPos.x, (Time.realtimeSinceStartup - startTime) * durationVal);
 			matPos[menuID].y = Mathf.SmoothStep(currentMenuPos.y, targetPos.y, (Time.realtimeSinceStartup - startTime) * durationVal);
@@ -1564,7 +1564,7 @@ public class FoosballGUI : MonoBehaviour
 			StartCoroutine_Auto(FreezeTime(false));
 		}
 		// Bars start at the screen edges and then slide to the main-menu positions.
-		topBarPos = (0 - Screen.height) * 0.5f;
+		topBarPos = -Screen.height * 0.5f;
 		bottomBarPos = Screen.height * 0.5f;
 		yield return StartCoroutine(Wait.WaitForSecRealtime(0.5f));
 		if (instantly)
@@ -1576,13 +1576,13 @@ public class FoosballGUI : MonoBehaviour
 			StartCoroutine_Auto(FadeBackground(1.0f, 0.5f));
 		}
 		// Main-menu bars sit at -65 and 72; the settings and pause layout uses -105 and 70.
-		StartCoroutine_Auto(AnimateBars((float)-65, (float)72, 0.5f));
+		StartCoroutine_Auto(AnimateBars(-65, 72, 0.5f));
 		StartCoroutine_Auto(AnimateMenu(0, new Vector3(0, 0, 0), 1, 0.5f));
 	}
 
 	public virtual System.Collections.IEnumerator LoadLevelAndCloseMenu(string level)
 	{
-		StartCoroutine_Auto(AnimateBars((0 - Screen.height) * 1.0f, Screen.height * 1.0f, 0.8f));
+		StartCoroutine_Auto(AnimateBars(-Screen.height, Screen.height, 0.8f));
 		if (!loadLevelsAdditively)
 		{
 			MusicController.inst.StartCoroutine_Auto(MusicController.inst.FadeOutMusic(0.9f));
@@ -1633,7 +1633,7 @@ public class FoosballGUI : MonoBehaviour
 			// Without additive loading the scene is replaced. The GUI angle is stored and time
 			// restored first, since timeScale carries across scene loads.
 			PlayerPrefs.SetFloat("MatrixAngle", matrixAngle);
-			Time.timeScale = (float)1;
+			Time.timeScale = 1;
 		}
 		//set up player control scripts
 		Player_Control.inst.Initialize();
@@ -1704,7 +1704,7 @@ public class FoosballGUI : MonoBehaviour
 		else
 		{
 			PlayerPrefs.SetFloat("MatrixAngle", matrixAngle);
-			Time.timeScale = (float)1;
+			Time.timeScale = 1;
 			Application.LoadLevel(level);
 		}
 	}
@@ -1728,7 +1728,7 @@ public class FoosballGUI : MonoBehaviour
 	{
 		FreezeTime();
 		StartCoroutine_Auto(FadeBackground(0f, 0.5f));
-		StartCoroutine_Auto(AnimateBars((0 - Screen.height) * 1.0f, Screen.height * 1.0f, 0.8f));
+		StartCoroutine_Auto(AnimateBars(-Screen.height, Screen.height, 0.8f));
 		yield return StartCoroutine(Wait.WaitForSecRealtime(1f));
 		mainMenuOn = false;
 		pauseMenuOn = false;
@@ -1745,8 +1745,8 @@ public class FoosballGUI : MonoBehaviour
 			pauseButtonBusy = true;
 			FreezeTime();
 			StartCoroutine_Auto(FadeBackground(1.0f, 0.5f));
-			StartCoroutine_Auto(AnimateBars((float)-105, (float)70, 0.5f));
-			StartCoroutine_Auto(AnimateMenu(0, new Vector3((float)-1.5, 0, 0), 0, 0.5f));
+			StartCoroutine_Auto(AnimateBars(-105, 70, 0.5f));
+			StartCoroutine_Auto(AnimateMenu(0, new Vector3(-1.5f, 0, 0), 0, 0.5f));
 			StartCoroutine_Auto(AnimateMenu(3, new Vector3(0, 0, 0), 1, 0.5f));
 			pauseMenuOn = true;
 			yield return StartCoroutine(Wait.WaitForSecRealtime(1f));
@@ -1758,9 +1758,9 @@ public class FoosballGUI : MonoBehaviour
 	public virtual void ClosePauseMenu()
 	{
 		AudioController.inst.PlaySound(1);
-		StartCoroutine(AnimateMenu(5, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-		StartCoroutine(AnimateMenu(3, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-		StartCoroutine(AnimateMenu(4, new Vector3((float)1.5, 0, 0), 0, 0.5f));
+		StartCoroutine(AnimateMenu(5, new Vector3(1.5f, 0, 0), 0, 0.5f));
+		StartCoroutine(AnimateMenu(3, new Vector3(1.5f, 0, 0), 0, 0.5f));
+		StartCoroutine(AnimateMenu(4, new Vector3(1.5f, 0, 0), 0, 0.5f));
 		StartCoroutine(CloseMenu());
 	}
 
@@ -1776,13 +1776,13 @@ public class FoosballGUI : MonoBehaviour
 		}
 		yield return StartCoroutine_Auto(FadeIn());
 		StartCoroutine_Auto(FadeOut());
-		StartCoroutine_Auto(AnimateBars((float)-65, (float)72, 0.5f));
+		StartCoroutine_Auto(AnimateBars(-65, 72, 0.5f));
 		StartCoroutine_Auto(AnimateMenu(0, new Vector3(0, 0, 0), 1, 0.5f));
-		StartCoroutine_Auto(AnimateMenu(1, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-		StartCoroutine_Auto(AnimateMenu(2, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-		StartCoroutine_Auto(AnimateMenu(3, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-		StartCoroutine_Auto(AnimateMenu(4, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-		StartCoroutine_Auto(AnimateMenu(5, new Vector3((float)1.5, 0, 0), 0, 0.5f));
+		StartCoroutine_Auto(AnimateMenu(1, new Vector3(1.5f, 0, 0), 0, 0.5f));
+		StartCoroutine_Auto(AnimateMenu(2, new Vector3(1.5f, 0, 0), 0, 0.5f));
+		StartCoroutine_Auto(AnimateMenu(3, new Vector3(1.5f, 0, 0), 0, 0.5f));
+		StartCoroutine_Auto(AnimateMenu(4, new Vector3(1.5f, 0, 0), 0, 0.5f));
+		StartCoroutine_Auto(AnimateMenu(5, new Vector3(1.5f, 0, 0), 0, 0.5f));
 		pauseMenuOn = false;
 		mainMenuOn = true;
 		gameover = false;
@@ -1803,15 +1803,15 @@ public class FoosballGUI : MonoBehaviour
 	public virtual System.Collections.IEnumerator QuitToMainMenu2()
 	{
 		yield return StartCoroutine_Auto(FadeIn());
-		StartCoroutine_Auto(FadeBackground((float)1, 0));
+		StartCoroutine_Auto(FadeBackground(1, 0));
 		StartCoroutine_Auto(FadeOut());
-		StartCoroutine_Auto(AnimateBars((float)-65, (float)72, 0.5f));
+		StartCoroutine_Auto(AnimateBars(-65, 72, 0.5f));
 		StartCoroutine_Auto(AnimateMenu(0, new Vector3(0, 0, 0), 1, 0.5f));
-		StartCoroutine_Auto(AnimateMenu(1, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-		StartCoroutine_Auto(AnimateMenu(2, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-		StartCoroutine_Auto(AnimateMenu(3, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-		StartCoroutine_Auto(AnimateMenu(4, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-		StartCoroutine_Auto(AnimateMenu(5, new Vector3((float)1.5, 0, 0), 0, 0.5f));
+		StartCoroutine_Auto(AnimateMenu(1, new Vector3(1.5f, 0, 0), 0, 0.5f));
+		StartCoroutine_Auto(AnimateMenu(2, new Vector3(1.5f, 0, 0), 0, 0.5f));
+		StartCoroutine_Auto(AnimateMenu(3, new Vector3(1.5f, 0, 0), 0, 0.5f));
+		StartCoroutine_Auto(AnimateMenu(4, new Vector3(1.5f, 0, 0), 0, 0.5f));
+		StartCoroutine_Auto(AnimateMenu(5, new Vector3(1.5f, 0, 0), 0, 0.5f));
 		pauseMenuOn = false;
 		mainMenuOn = true;
 		gameover = false;
@@ -1846,13 +1846,13 @@ public class FoosballGUI : MonoBehaviour
 			ShowLost = false;
 			yield return StartCoroutine_Auto(FadeIn());
 			StartCoroutine_Auto(FadeOut());
-			StartCoroutine_Auto(AnimateBars((float)-65, (float)72, 0.5f));
+			StartCoroutine_Auto(AnimateBars(-65, 72, 0.5f));
 			StartCoroutine_Auto(AnimateMenu(0, new Vector3(0, 0, 0), 1, 0.5f));
-			StartCoroutine_Auto(AnimateMenu(1, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-			StartCoroutine_Auto(AnimateMenu(2, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-			StartCoroutine_Auto(AnimateMenu(3, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-			StartCoroutine_Auto(AnimateMenu(4, new Vector3((float)1.5, 0, 0), 0, 0.5f));
-			StartCoroutine_Auto(AnimateMenu(5, new Vector3((float)1.5, 0, 0), 0, 0.5f));
+			StartCoroutine_Auto(AnimateMenu(1, new Vector3(1.5f, 0, 0), 0, 0.5f));
+			StartCoroutine_Auto(AnimateMenu(2, new Vector3(1.5f, 0, 0), 0, 0.5f));
+			StartCoroutine_Auto(AnimateMenu(3, new Vector3(1.5f, 0, 0), 0, 0.5f));
+			StartCoroutine_Auto(AnimateMenu(4, new Vector3(1.5f, 0, 0), 0, 0.5f));
+			StartCoroutine_Auto(AnimateMenu(5, new Vector3(1.5f, 0, 0), 0, 0.5f));
 			pauseMenuOn = false;
 			mainMenuOn = true;
 			gameover = false;
@@ -1908,7 +1908,7 @@ public class FoosballGUI : MonoBehaviour
 		isResetting = false;
 		// The game-over panel is hidden instantly, and its opacity of 0 keeps it from drawing.
 		StartCoroutine_Auto(AnimateMenu(2, new Vector3(0, 0, 2), 0, 0));
-		Time.timeScale = (float)1;
+		Time.timeScale = 1;
 	}
 
 	public virtual void UpdateLevelTime()
@@ -1916,7 +1916,7 @@ public class FoosballGUI : MonoBehaviour
 		// Example: 605 s gives "10:05" and 65 s gives "01:05". The text changes only while
 		// timeScale is exactly 1, so it stays frozen during pauses and time fades.
 		levelTime = Time.timeSinceLevelLoad - levelStartTime;
-		if (Time.timeScale == (float)1)
+		if (Time.timeScale == 1)
 		{
 			if (levelTime / 60 >= 10)
 			{
@@ -2107,8 +2107,8 @@ public class FoosballGUI : MonoBehaviour
 			}
 			// Bars are boxes reaching from off-screen to topBarPos and bottomBarPos times
 			// scaleFactor. With scale 2 and topBarPos -65, the top bar ends 130 px above centre.
-			GUI.Box(new Rect((0 - Screen.width) * 1.0f, (0 - Screen.height) * 1.0f, (float)Screen.width * 2, (float)Screen.height * 1.0f + topBarPos * scaleFactor), GUIContent.none);
-			GUI.Box(new Rect((0 - Screen.width) * 1.0f, bottomBarPos * scaleFactor, (float)Screen.width * 2, (float)Screen.height * 1.0f), GUIContent.none);
+			GUI.Box(new Rect(-Screen.width, -Screen.height, Screen.width * 2, Screen.height + topBarPos * scaleFactor), GUIContent.none);
+			GUI.Box(new Rect(-Screen.width, bottomBarPos * scaleFactor, Screen.width * 2, Screen.height), GUIContent.none);
 			if (showPopupWindow || showServerPopupWindow || showClientPopupWindow)
 			{
 				// Controls behind an open popup are disabled. The popup re-enables GUI for its own
@@ -2139,11 +2139,11 @@ public class FoosballGUI : MonoBehaviour
 					if (GUI.Button(mainMenuB1Rect, " ", mySkin.GetStyle("StartButton")))
 					{
 						AudioController.inst.PlaySound(1);
-						StartCoroutine(AnimateMenu(0, new Vector3((float)-1.5, 0, 0), 0, 0.5f));
+						StartCoroutine(AnimateMenu(0, new Vector3(-1.5f, 0, 0), 0, 0.5f));
 						// Difficulty is saved 1-based: toolbar index 0 (easy) is stored as 1.
 						PlayerPrefs.SetFloat("Difficulty", difficulty + 1);
 						singlePlayer = true;
-						AIControl.active = (true);
+						AIControl.active = true;
 						// Handedness 0 gives the player the left rods and the AI the right ones;
 						// any other value swaps them.
 						if (handedness == 0)
@@ -2157,15 +2157,15 @@ public class FoosballGUI : MonoBehaviour
 							AI_Player.inst.setHandedness("Player_L");
 						}
 						StartCoroutine(LoadLevelAndCloseMenu(levelName));
-						StartCoroutine(AnimateMenu(1, new Vector3((float)1.5, 0, 0), 1, 0.5f));
+						StartCoroutine(AnimateMenu(1, new Vector3(1.5f, 0, 0), 1, 0.5f));
 					}
 					GUI.FocusControl("start");
 					GUI.backgroundColor = GUI.contentColor = Color.white;
 					if (GUI.Button(mainMenuB2Rect, " ", mySkin.GetStyle("SettingsButton")))
 					{
 						AudioController.inst.PlaySound(1);
-						StartCoroutine(AnimateBars((float)-105, (float)70, 0.5f));
-						StartCoroutine(AnimateMenu(0, new Vector3((float)-1.5, 0, 0), 0, 0.5f));
+						StartCoroutine(AnimateBars(-105, 70, 0.5f));
+						StartCoroutine(AnimateMenu(0, new Vector3(-1.5f, 0, 0), 0, 0.5f));
 						StartCoroutine(AnimateMenu(3, new Vector3(0, 0, 0), 1, 0.5f));
 					}
 					if (!(newsText == string.Empty) && !(newsURL == string.Empty) && GUI.Button(mainMenuNewsRect, newsText, GUI.skin.GetStyle("NewsBox")))
@@ -2243,7 +2243,7 @@ public class FoosballGUI : MonoBehaviour
 					GUI.DrawTexture(moveLabelRect, moveLabelImg);
 					moveSpeed = GUI.HorizontalSlider(settingsSlider2Rect, moveSpeed, startMoveSpeed, stopMoveSpeed);
 					GUI.DrawTexture(soundLabelRect, soundLabelImg);
-					soundLevel = GUI.HorizontalSlider(settingsSlider3Rect, soundLevel, (float)0, (float)1);
+					soundLevel = GUI.HorizontalSlider(settingsSlider3Rect, soundLevel, 0, 1);
 					GUI.DrawTexture(Toggle1TitleRect, leftLabelImg);
 					GUI.DrawTexture(Toggle2TitleRect, rightLabelImg);
 					// In portrait the toggles are plain checkboxes. In landscape they are sliders
@@ -2304,7 +2304,7 @@ public class FoosballGUI : MonoBehaviour
 						if (GUI.Button(resumeButtonRect, " ", mySkin.GetStyle("resumeSmallButton")))
 						{
 							AudioController.inst.PlaySound(1);
-							StartCoroutine(AnimateMenu(3, new Vector3((float)1.5, 0, 0), 0, 0.5f));
+							StartCoroutine(AnimateMenu(3, new Vector3(1.5f, 0, 0), 0, 0.5f));
 							StartCoroutine(CloseMenu());
 							if (Network.peerType != NetworkPeerType.Disconnected && Network.connections.Length > 0)
 								networkView.RPC("ClosePauseMenu", RPCMode.OthersBuffered, new object[0]);
@@ -2316,9 +2316,9 @@ public class FoosballGUI : MonoBehaviour
 						if (GUI.Button(backButtonRect, " ", mySkin.GetStyle("BackButton")))
 						{
 							AudioController.inst.PlaySound(1);
-							StartCoroutine(AnimateBars((float)-65, (float)72, 0.5f));
+							StartCoroutine(AnimateBars(-65, 72, 0.5f));
 							StartCoroutine(AnimateMenu(0, new Vector3(0, 0, 0), 1, 0.5f));
-							StartCoroutine(AnimateMenu(3, new Vector3((float)1.5, 0, 0), 0, 0.5f));
+							StartCoroutine(AnimateMenu(3, new Vector3(1.5f, 0, 0), 0, 0.5f));
 						}
 					}
 				}
@@ -2474,7 +2474,7 @@ public class FoosballGUI : MonoBehaviour
 				color.a = currentFaderOpacity;
 				GUI.color = color;
 			}
-			GUI.DrawTexture(new Rect(0, 0, (float)Screen.width, (float)Screen.height), faderImg);
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), faderImg);
 			{
 				var color = GUI.color;
 				color.a = 1;
@@ -2603,14 +2603,14 @@ public class FoosballGUI : MonoBehaviour
 			{
 				currentAngleOffset += 360;
 			}
-			StartCoroutine_Auto(RotateScreenTo(matrixAngle + currentAngleOffset, (float)0.4, Input.deviceOrientation));
+			StartCoroutine_Auto(RotateScreenTo(matrixAngle + currentAngleOffset, 0.4f, Input.deviceOrientation));
 		}
 		// scaleFactor is public; changing it reloads the assets and rescales all rects on the next
 		// frame.
 		if (scaleFactor != prevScaleFactor)
 		{
 			var gui_path = resourcePath100Percent;
-			if (scaleFactor >= (float)1.5)
+			if (scaleFactor >= 1.5f)
 			{
 				gui_path = resourcePath200Percent;
 			}

@@ -188,7 +188,7 @@ public class Player_Control : MonoBehaviour {
                             // Both drag values default to .35, so the active/inactive switch only
                             // matters once they differ.
                             currentRod.rigidbody.drag = activeDrag;
-                            ray = Camera.main.ScreenPointToRay ( (Vector3)touch.position );
+                            ray = Camera.main.ScreenPointToRay ( touch.position );
                             Physics.Raycast(  ray, out hit, 100 );
                             currentRod = closestRod ( hit.point  );
                             if(currentRod != lastRod )
@@ -222,7 +222,7 @@ public class Player_Control : MonoBehaviour {
                         {
                         //initial highlighting of one four rods on touch
                         currentRod.rigidbody.drag = activeDrag;
-                        ray = Camera.main.ScreenPointToRay ( (Vector3)touch.position );
+                        ray = Camera.main.ScreenPointToRay ( touch.position );
                         Physics.Raycast(  ray, out hit, 100 );
                         // The touch x is scaled by offset first: with .9, a hit at x 10 is matched
                         // against rods near x 9.

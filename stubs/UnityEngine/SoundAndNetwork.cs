@@ -25,7 +25,7 @@ namespace UnityEngine
 
 	public enum NetworkConnectionError { }
 
-	public enum ConnectionTesterStatus { }
+	public enum ConnectionTesterStatus { Undetermined = -1 }
 
 	public struct NetworkPlayer { }
 
