@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
-using Boo.Lang;
 
 /// <summary>
 /// Draws every menu, popup and HUD in a GUI space centred on the screen and rotated by matrixAngle.
@@ -986,10 +983,10 @@ public class FoosballGUI : MonoBehaviour
 		print("Scale GUI by factor " + scaleFactorCorrectionFactor);
 		scaleFactor = newScaleFactor;
 		prevScaleFactor = newScaleFactor;
-		print("Looking for GUISkin " + basePath + string.Empty + mySkin.name);
+		print("Looking for GUISkin " + basePath + mySkin.name);
 		// The skin is replaced by the asset of the same name under the chosen path, so mySkin must
 		// be assigned before this runs and its name must exist in both resource folders.
-		mySkin = (GUISkin)Resources.Load(basePath + string.Empty + mySkin.name, typeof(GUISkin));
+		mySkin = (GUISkin)Resources.Load(basePath + mySkin.name, typeof(GUISkin));
 		mainMenuTitleImg = (Texture2D)Resources.Load(basePath + "FoosballGUI/" + mainMenuTitleImgName, typeof(Texture2D));
 		gameSelectTitleImg = (Texture2D)Resources.Load(basePath + "FoosballGUI/" + gameSelectTitleImgName, typeof(Texture2D));
 		settingsTitleImg = (Texture2D)Resources.Load(basePath + "FoosballGUI/" + settingsTitleImgName, typeof(Texture2D));
