@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 13 (the stuck ball), job 14 (a peer's messages) and job 15 (level loading).
+// The stuck ball, a peer's messages and level loading.
 public class BallAndPeerTests
 {
 	[Fact]

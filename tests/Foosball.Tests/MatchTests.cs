@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 3 to 8: a match is started, played with the rods against the computer, scored, won, paused and quit.
+// A match is started, played with the rods against the computer, scored, won, paused and quit.
 public class MatchTests
 {
 	static GameObject[] Rods(string tag) { return GameObject.FindGameObjectsWithTag(tag); }

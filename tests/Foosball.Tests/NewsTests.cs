@@ -5,7 +5,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Job 2: the news reply is shown, kept and opened; each kind of failed reply gives its own text; the News
+// The news reply is shown, kept and opened; each kind of failed reply gives its own text; the News
 // switch downloads or clears it. The news server is a loopback listener of the test's own.
 public class NewsTests
 {

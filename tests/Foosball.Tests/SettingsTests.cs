@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 9 (settings, saved and read back), job 16 (quit) and jobs 10 and 11 (rotation and screen sizes).
+// Settings, saved and read back; quit; rotation and screen sizes.
 public class SettingsTests
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 12: the ball's sound components reach the GUI; taps, collisions and triggers play their clips.
+// The ball's sound components reach the GUI; taps, collisions and triggers play their clips.
 public class SoundTests
 {
 	[Fact]
