@@ -48,15 +48,12 @@ namespace UnityEngine
 
 	public class NetworkView : Component
 	{
-		// With no peers, a call for all runs here and a call for the others reaches no one.
+		// With no peers, a call for all runs here and a call for the others reaches no one. The game's
+		// RPCs take no arguments.
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
-			if (mode == RPCMode.OthersBuffered)
-				return;
-			if (args.Length == 0)
+			if (mode != RPCMode.OthersBuffered)
 				gameObject.SendMessage(name);
-			else
-				gameObject.SendMessage(name, args[0]);
 		}
 	}
 
